@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CompositeManager : MonoBehaviour
+{
+	void Awake()
+	{
+		DontDestroyOnLoad(gameObject);	
+	}
+}
