@@ -33,7 +33,7 @@ public class ElectricSpark : RopeItem
     {
         if(isFixedSpark)
         {
-            GetComponent<Renderer>().enabled = (InputManager.INST.GameScreen == GameScreenType.JumpScreen
+            GetComponent<Renderer>().enabled = (InputManager.INST.GameScreen == GameScreenType.GamePlay
                                || InputManager.INST.GameScreen == GameScreenType.GameOver);
             GetComponent<Collider>().enabled = GetComponent<Renderer>().enabled;
         }
@@ -41,7 +41,7 @@ public class ElectricSpark : RopeItem
         {
             ProxyUpdate();
             SoundSource.mute = GD.IsMute;
-            SoundSource.volume = InputManager.INST.GameScreen == GameScreenType.JumpScreen ? 1 : 0;
+            SoundSource.volume = InputManager.INST.GameScreen == GameScreenType.GamePlay ? 1 : 0;
         }
 
         // Advances the texture every third Update, wrapping back to the first frame.

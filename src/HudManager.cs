@@ -36,7 +36,7 @@ public class HudManager : MonoBehaviour
 
     public float DistanceCovered
     { get
-        { if (Chimp.INST.State >= ChimpStates.Dead && _distanceCovered > 0)
+        { if (Chimp.INST.State >= ChimpState.Dead && _distanceCovered > 0)
             {
                 return _distanceCovered + deadOffest;
             }

@@ -187,7 +187,7 @@ public class InputManager : MonoBehaviour
     {
         switch (GameControlInputType)
         {
-            case GameInputType.ButtonOnly : 
+            case GameInputType.Button : 
                 ButtonControl(); break;
         }
     } // GamePlayCheckInput
