@@ -24,6 +24,7 @@ static class Player
         GoogleIAB.queryFails = false;
         EtceteraAndroid.shown.Clear();
         Handheld.vibrations = 0;
+        GD.IsPurchaseInProgress = false;
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         UnityEngine.Random.InitState(7);
         Scenes.Register();
@@ -85,14 +86,61 @@ static class Player
         WaitUntil(() => !InputManager.CANCONTROLCHIMP || Dead);
     }
 
-    /// <summary>Leaps to the farthest wood in reach until the distance is covered.</summary>
-    public static void PlayTo(float metres)
+    /// <summary>Leaps to the farthest wood in reach (or a banana, if wanted) until the condition holds.</summary>
+    public static void PlayUntil(Func<bool> done, bool bananas = false)
     {
-        while (Chimp.INST.DistanceCovered < metres)
+        while (!done())
         {
             WaitUntil(() => Ready || Dead);
             Assert.False(Dead, "fried at " + Program.Screen());
-            Leap(Enumerable.Range(1, 4).Last(f => f == 1 || !Ahead(f).IsSpark));
+            var reach = Enumerable.Range(1, 4);
+            int banana = reach.LastOrDefault(f => Ahead(f).Type == RopeItemType.WoodWithBanana);
+            int wood = reach.LastOrDefault(f => Ahead(f).IsWood);
+            Leap(bananas && banana > 0 ? banana : wood > 0 ? wood : reach.Last(f => !Ahead(f).IsSpark));
         }
+    }
+
+    public static void PlayTo(float metres, bool bananas = false)
+    {
+        PlayUntil(() => Chimp.INST.DistanceCovered >= metres, bananas);
+    }
+
+    /// <summary>Leaps onto the nearest spark in reach and waits for the end.</summary>
+    public static void Fry()
+    {
+        while (Enumerable.Range(1, 4).All(f => !Ahead(f).IsSpark))
+        {
+            Leap(1);
+        }
+        Leap(Enumerable.Range(1, 4).First(f => Ahead(f).IsSpark));
+        WaitUntil(() => Dead);
+    }
+
+    public static WoodenButton Button(int force)
+    {
+        return Find("JumpBtn" + force).GetComponent<WoodenButton>();
+    }
+
+    /// <summary>The chimp's frame on show.</summary>
+    public static GameObject Frame
+    {
+        get { return Find("Chimp").GetComponentsInChildren<ChimpFrame>().Single().gameObject; }
+    }
+
+    /// <summary>What the game printed while doing this.</summary>
+    public static string Printed(Action action)
+    {
+        var before = Console.Out;
+        var output = new System.IO.StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(before);
+        }
+        return output.ToString();
     }
 }
