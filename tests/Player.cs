@@ -86,12 +86,15 @@ static class Player
         WaitUntil(() => !InputManager.CANCONTROLCHIMP || Dead);
     }
 
-    /// <summary>Leaps to the farthest wood in reach (or a banana, if wanted) until the condition holds.</summary>
+    /// <summary>
+    /// Leaps to the farthest wood in reach (or a banana, if wanted) until the condition holds; near
+    /// the right edge, where the rope has not been laid yet, it waits for it.
+    /// </summary>
     public static void PlayUntil(Func<bool> done, bool bananas = false)
     {
         while (!done())
         {
-            WaitUntil(() => Ready || Dead);
+            WaitUntil(() => (Ready && Ahead(4) != null) || Dead);
             Assert.False(Dead, "fried at " + Program.Screen());
             var reach = Enumerable.Range(1, 4);
             int banana = reach.LastOrDefault(f => Ahead(f).Type == RopeItemType.WoodWithBanana);
