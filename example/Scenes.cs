@@ -3,7 +3,6 @@
 using System;
 using System.Reflection;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 public static class Scenes
 {
@@ -205,12 +204,11 @@ public static class Scenes
         return b;
     }
 
-    static GameObject Floating(GameObject go, string anchor, float offsetX)
+    static void Floating(GameObject go, string anchor, float offsetX)
     {
         var ui = go.AddComponent<FloatingUI>();
         ui.OffsetXY = new Vector3(offsetX, 0, 0);
         Set(ui, "anchor", anchor);
-        return go;
     }
 
     static Texture[] Blanks(int count)

@@ -101,7 +101,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += FrameTime;
 
             var live = Behaviours().Where(Alive).ToList();
             foreach (var b in live.Where(b => !b.started))
