@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -123,12 +122,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component, new()
         {
-            return (T)AddComponent(typeof(T));
-        }
-
-        internal Component AddComponent(Type type)
-        {
-            var c = (Component)Activator.CreateInstance(type, true);
+            var c = new T();
             c.gameObject = this;
             components.Add(c);
             if (transform != null && activeInHierarchy && inScene && !Engine.building)
