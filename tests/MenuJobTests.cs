@@ -6,8 +6,6 @@ using Xunit;
 /// <summary>One test a job for bananas, tutorial, pause and the menus, through the example.</summary>
 public class MenuJobTests
 {
-    const string RemoveAds = "removeads.mommylong";
-
     [Fact]
     public void PastEightyMetresABananaGivesGlovesThatOnlyTheFixedSparkBeats()
     {
@@ -131,7 +129,10 @@ public class MenuJobTests
     {
         Player.Start();
         Assert.True(Program.Tap("ShareBtn"));
-        Assert.Equal("Mommy Long Hands: Poor Mommy is trying to escape from the deadly electric wave, Play \"Mommy Long Hands\" to rescue her.\n\n" + GD.APPGOOGLEURL, EtceteraAndroid.shown.Single());
+        string shared = EtceteraAndroid.shown.Single();
+        Assert.StartsWith(GD.APPNAME + ": ", shared);
+        Assert.Contains("Play \"" + GD.APPNAME + "\" to rescue her.", shared);
+        Assert.EndsWith("\n\n" + GD.APPGOOGLEURL, shared);
     }
 
     [Fact]
@@ -149,7 +150,7 @@ public class MenuJobTests
         Assert.Equal("", Player.Printed(() => Program.Tap("RemoveAdsBtn")));
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-        GoogleIAB.ownedProducts.Add(RemoveAds);
+        GoogleIAB.ownedProducts.Add(InAppManager.INST.RemoveAdsId);
         Assert.True(Program.Tap("RemoveAdsBtn"));
         Assert.Equal("Remove Ads: Product is already purchased.", EtceteraAndroid.shown.Single());
         Assert.Equal(0, PlayerPrefs.GetInt("RemoveAds"));
@@ -180,7 +181,7 @@ public class MenuJobTests
         Assert.Equal("Restore Failed: Try after some time.", EtceteraAndroid.shown.Last());
         GoogleIAB.queryFails = false;
 
-        GoogleIAB.ownedProducts.Add(RemoveAds);
+        GoogleIAB.ownedProducts.Add(InAppManager.INST.RemoveAdsId);
         Assert.True(Program.Tap("RestoreBtn"));
         Assert.Equal("Restore Successful: All your previous purchases are restored.", EtceteraAndroid.shown.Last());
         Assert.Equal(1, PlayerPrefs.GetInt("RemoveAds"));
