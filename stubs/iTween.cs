@@ -18,7 +18,7 @@ public class iTween : MonoBehaviour
     string kind;
     Hashtable args;
     float elapsed;
-    bool begun;
+    bool begun, local;
     Vector3 from, to;
 
     public static Hashtable Hash(params object[] args)
@@ -96,7 +96,7 @@ public class iTween : MonoBehaviour
     void Begin()
     {
         begun = true;
-        bool local = args.ContainsKey("islocal") && (bool)args["islocal"];
+        local = args.ContainsKey("islocal") && (bool)args["islocal"];
         if (kind == "move")
         {
             from = local ? transform.localPosition : transform.position;
@@ -119,7 +119,7 @@ public class iTween : MonoBehaviour
     {
         if (kind == "move")
         {
-            if (args.ContainsKey("islocal") && (bool)args["islocal"])
+            if (local)
             {
                 transform.localPosition = value;
             }

@@ -118,7 +118,7 @@ namespace UnityEngine
                     Send(b, "Update");
                 }
             }
-            foreach (var b in Behaviours().ToList())
+            foreach (var b in Behaviours())
             {
                 foreach (var t in b.timers.ToList())
                 {
@@ -137,7 +137,7 @@ namespace UnityEngine
                     Send(b, t.method);
                 }
             }
-            foreach (var b in Behaviours().ToList())
+            foreach (var b in Behaviours())
             {
                 foreach (var r in b.routines.ToList())
                 {
@@ -170,7 +170,7 @@ namespace UnityEngine
             }
         }
 
-        static IEnumerable<MonoBehaviour> Behaviours()
+        static List<MonoBehaviour> Behaviours()
         {
             return objects.Where(o => o.inScene).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
         }
