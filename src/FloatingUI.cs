@@ -14,10 +14,10 @@ public class FloatingUI : MonoBehaviour {
 	void Awake () {
 	
 		if(cam == null)
-			cam = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
+			cam = GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>();
 
 		if(cam == null)
-			cam = GameObject.FindGameObjectWithTag("GUICamera").GetComponent<Camera>();
+			cam = GameObject.FindGameObjectWithTag("GUICamera")?.GetComponent<Camera>();
 
 		reposition();
 				
@@ -65,13 +65,13 @@ public class FloatingUI : MonoBehaviour {
 			pos = cam.ViewportToWorldPoint(AddOffset(new Vector3(1,0.5f,0)));
 			break;
 		case FloatingUIType.BL:
-			pos = cam.ViewportToWorldPoint(AddOffset(new Vector3(0,1,0)));
+			pos = cam.ViewportToWorldPoint(AddOffset(new Vector3(0,0,0)));
 			break;
 		case FloatingUIType.BC:
-			pos = cam.ViewportToWorldPoint(AddOffset(new Vector3(0.5f,1,0)));
+			pos = cam.ViewportToWorldPoint(AddOffset(new Vector3(0.5f,0,0)));
 			break;
 		case FloatingUIType.BR:
-			pos = cam.ViewportToWorldPoint(AddOffset(new Vector3(1,1,0)));
+			pos = cam.ViewportToWorldPoint(AddOffset(new Vector3(1,0,0)));
 			break;
 		}
 		return pos;

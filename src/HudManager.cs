@@ -241,7 +241,7 @@ public class HudManager : MonoBehaviour
             float PlaceCount = float.Parse(DistanceCovered.ToString("F2"));
             // The leaderboard takes a whole number, so 12.34 metres is sent as 1234.
             PlaceCount *= 100;
-            Prime31.PlayGameServices.submitScore(GD.PlayGameLeaderBoardId, (long)PlaceCount);
+            Prime31.PlayGameServices.submitScore(GD.PlayGameLeaderBoardId, (long)Mathf.Round(PlaceCount));
         }
 
         // The text is cleared so the count-up animation starts from empty.

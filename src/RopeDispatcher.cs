@@ -26,8 +26,8 @@ public class RopeDispatcher : MonoBehaviour
     }
 
     /// <summary>
-    /// Places 21 items from index -1 to 19; indices -1 and 0 are always wood so the chimp starts on
-    /// a safe block.
+    /// Places 21 items from index -1 to 19; index -1, where the chimp starts, is always wood, and
+    /// index 0 too outside the tutorial.
     /// </summary>
     void PlaceDefaults()
     {

@@ -49,7 +49,7 @@ public class RopeItem : MonoBehaviour
             }
             else
             {
-                if (item.Type == RopeItemType.Wood)
+                if (!item.IsSpark)
                 {
                     _isAccesible = true;
                     if(!isTest)

@@ -33,7 +33,8 @@ public class ShakeCam : MonoBehaviour {
 	 
 	void HandleShakeCamera ()
 	{
-		camPos = transform.localPosition;
+		if (!shakeWell)
+			camPos = transform.localPosition;
 		shake = amplitude;
 		shakeWell = true;
 		Handheld.Vibrate();

@@ -16,6 +16,9 @@ public class JobTests
     public void StartUpBlinksStartsTheServicesAndOpensTheMainMenu()
     {
         Player.Start(toMenu: false);
+        var guiCam = new GameObject("GUICam") { tag = "GUICamera" }.AddComponent<Camera>();
+        var label = new GameObject("Label").AddComponent<FloatingUI>();
+        Assert.Equal(guiCam.ViewportToWorldPoint(Vector3.zero).x, label.transform.position.x);
         var blink = GameObject.Find("Loading").GetComponent<Renderer>().material;
         Program.Wait(0.2f);
         float alpha = blink.color.a;
@@ -132,7 +135,7 @@ public class JobTests
         Assert.Equal(distance, Shown("FinalDistanceTxt"));
         Assert.Equal(distance, Shown("BestTxt"));
         Assert.Equal(distance, PlayerPrefs.GetFloat("BestDistance"));
-        Assert.Contains(PlayGameServices.scores, s => s.Key == GD.PlayGameLeaderBoardId && s.Value == (long)(distance * 100));
+        Assert.Contains(PlayGameServices.scores, s => s.Key == GD.PlayGameLeaderBoardId && s.Value == (long)System.Math.Round(distance * 100));
         Assert.Equal(1, AdMobAndroid.interstitialsShown);
         Assert.Equal(2, PlayerPrefs.GetInt("GameOverCount"));
     }

@@ -12,6 +12,16 @@ public class MenuJobTests
         Player.StartPlayed();
         Player.PlayTo(79);
         Assert.DoesNotContain("B", Program.Screen().Split("rope=")[1]);
+        Player.PlayUntil(() => Player.Find("Forest").GetComponentsInChildren<RopeItem>().Any(r => r.Type == RopeItemType.WoodWithBanana));
+        var banana = Object.Instantiate(Player.Find("Forest").GetComponentsInChildren<RopeItem>().First(r => r.Type == RopeItemType.WoodWithBanana));
+        var spark = new GameObject("Spark").AddComponent<RopeItem>();
+        banana.Prev = null;
+        banana.Next = spark;
+        spark.Prev = banana;
+        spark.UpdateAccesibility(false);
+        Assert.True(spark.IsAccesible());
+        Object.Destroy(banana.gameObject);
+        Object.Destroy(spark.gameObject);
         Player.PlayUntil(() => Chimp.INST.HasGloves, bananas: true);
         Assert.True(Chimp.INST.DistanceCovered > 80);
         Program.Wait(0.1f);

@@ -46,6 +46,11 @@ namespace UnityEngine
         {
             return Math.Max(a, b);
         }
+
+        public static float Round(float f)
+        {
+            return (float)Math.Round(f);
+        }
     }
 
     public static class Random
