@@ -41,7 +41,7 @@ public class JumpButtons : MonoBehaviour
     {
         // Buttons are spread evenly across the viewport, so with 3 buttons they sit at 0.25, 0.5
         // and 0.75 of the width.
-        float vr = (((float)1) / (((float)buttons.Length) + 1));
+        float vr = 1f / (buttons.Length + 1);
         Vector3 nPos = Vector3.zero;
         int index = 0;
         foreach (Transform b in buttons)

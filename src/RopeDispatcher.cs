@@ -79,7 +79,7 @@ public class RopeDispatcher : MonoBehaviour
             i = Last.index + 1;
         }
 
-        TestItem = (Instantiate(RefItem) as Transform).GetComponent<RopeItem>();
+        TestItem = Instantiate(RefItem).GetComponent<RopeItem>();
 
         if (TestItem.Type == RopeItemType.Wood && Chimp.BANANAISAVAILABLE)
         {
