@@ -476,7 +476,7 @@ public class Chimp : MonoBehaviour
     void TickBeforeLeapingFront()
     {
         // Holds the first frame while waiting for the leap command.
-        currentFrameIndex = 0;
+        currentFrameIndex = hangingFrontFrameIndex;
         CheckEletrocutionWhenNoParent();
     }
     void TickLeapingFront()

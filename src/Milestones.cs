@@ -15,7 +15,7 @@ public class Milestones : MonoBehaviour
 	private void PlaceDefaults()
 	{
 		// Five markers at 0, 10, 20, 30 and 40 are built, each linked to its neighbour.
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < MilestoneSet.Length; i++)
 		{
 			Transform MileTransform = Instantiate( MilestoneRef);
             MileTransform.parent = transform;
@@ -48,7 +48,7 @@ public class Milestones : MonoBehaviour
 
     void HandleResetGame()
     {
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < MilestoneSet.Length; i++)
         {
             // Reset restores the same 0 to 40 layout that PlaceDefaults builds.
             MilestoneSet[i].Value = i * Milestone.DELTA;
