@@ -32,7 +32,7 @@ public class HudManager : MonoBehaviour
 
     private float _distanceCovered;
 
-    int goc;
+    int gameOverCount;
 
     public float DistanceCovered
     { get
@@ -114,11 +114,11 @@ public class HudManager : MonoBehaviour
 
         yield return new WaitForSeconds(2.5f);
 
-        goc = PlayerPrefs.GetInt("GameOverCount", 0);
+        gameOverCount = PlayerPrefs.GetInt("GameOverCount", 0);
         // The counter becomes 1 or more here, which turns the first-run tutorial off from the next
         // game onward.
-        goc = goc == 0 ? 1 : goc + 1;
-        PlayerPrefs.SetInt("GameOverCount", goc);
+        gameOverCount = gameOverCount == 0 ? 1 : gameOverCount + 1;
+        PlayerPrefs.SetInt("GameOverCount", gameOverCount);
 
         CBManager.ShowAds();
 
