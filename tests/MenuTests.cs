@@ -3,8 +3,8 @@ using Prime31;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job for bananas, tutorial, pause and the menus, through the example.</summary>
-public class MenuJobTests
+/// <summary>Bananas, the tutorial, pause and the menus, played through the example.</summary>
+public class MenuTests
 {
     [Fact]
     public void PastEightyMetresABananaGivesGlovesThatOnlyTheFixedSparkBeats()

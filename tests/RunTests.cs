@@ -4,8 +4,8 @@ using Prime31;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job, played through the example's scenes and finger.</summary>
-public class JobTests
+/// <summary>Start-up, play, the leap, the scrolling run and its end, played through the example's scenes and finger.</summary>
+public class RunTests
 {
     static float Shown(string name)
     {
